@@ -1,0 +1,10 @@
+using Agilent.BasebandStudio.N5103;
+
+namespace Agilent.BasebandStudio.N5103
+{
+    internal class AppVersion
+    {
+        public const string Version = "1.3.6.0";
+    }
+
+}
