@@ -164,7 +164,7 @@ namespace Agilent.BasebandStudio.N5103.Marker
           // unsigned value.
           if (value < MIN_DELAY || value > maxYOffset)
           {
-            throw new System.ArgumentOutOfRangeException("Marker offset must be in the range of [" + MIN_DELAY + "," + maxYOffset + "]");
+            throw new System.ArgumentOutOfRangeException("value", "Marker offset must be in the range of [" + MIN_DELAY + "," + maxYOffset + "]");
           }
           _m.Marker1Offset = value;
           SendMarker1Offset();
@@ -294,7 +294,7 @@ namespace Agilent.BasebandStudio.N5103.Marker
           UInt32 maxYOffset = GetMaxLimitOffset(1);
           if (value < MIN_DELAY || value > maxYOffset)
           {
-            throw new System.ArgumentOutOfRangeException("Marker offset must be in the range of [" + MIN_DELAY + "," + maxYOffset + "]");
+            throw new System.ArgumentOutOfRangeException("value", "Marker offset must be in the range of [" + MIN_DELAY + "," + maxYOffset + "]");
           }
           _m.Marker2Offset = value;
           SendMarker2Offset();
