@@ -23,10 +23,14 @@ namespace Agilent.BasebandStudio.N5103.Tests
     [Fact]
     public void Marker1SettingsAreStoredAndWrittenToTheHg()
     {
-      _controller.Marker1Mode = MarkerModeType.LEVEL;
-      _controller.Marker1Event = MarkerEventType.TRIGGER_1;
-      _controller.Marker1Offset = 12;
-      _controller.Marker1Polarity = PolarityType.NEG;
+      Action setMarker1 = () =>
+      {
+        _controller.Marker1Mode = MarkerModeType.LEVEL;
+        _controller.Marker1Event = MarkerEventType.TRIGGER_1;
+        _controller.Marker1Offset = 12;
+        _controller.Marker1Polarity = PolarityType.NEG;
+      };
+      setMarker1();
 
       MarkerModel m = (MarkerModel)_controller.ControllerModel;
       Assert.Equal(new object[] { MarkerModeType.LEVEL, MarkerEventType.TRIGGER_1, (UInt32)12, PolarityType.NEG },
@@ -34,23 +38,24 @@ namespace Agilent.BasebandStudio.N5103.Tests
       Assert.Equal(new object[] { MarkerModeType.LEVEL, MarkerModeType.PULSE, MarkerEventType.TRIGGER_1, MarkerEventType.DL_PACKET,
                                   (UInt32)12, (UInt32)0, PolarityType.NEG, PolarityType.POS }, Registers(_hg));
 
-      // Setting the same values again writes nothing, so the registers poked here stay.
-      HgSimulated poked = new HgSimulated(false);
-      _controller.SetHardwareSystem(poked);
-      _controller.Marker1Mode = MarkerModeType.LEVEL;
-      _controller.Marker1Event = MarkerEventType.TRIGGER_1;
-      _controller.Marker1Offset = 12;
-      _controller.Marker1Polarity = PolarityType.NEG;
-      Assert.Equal(Registers(new HgSimulated(false)), Registers(poked));
+      // Setting the same values again writes nothing, so a fresh HG keeps its defaults.
+      HgSimulated fresh = new HgSimulated(false);
+      _controller.SetHardwareSystem(fresh);
+      setMarker1();
+      Assert.Equal(Registers(new HgSimulated(false)), Registers(fresh));
     }
 
     [Fact]
     public void Marker2SettingsAreStoredAndWrittenToTheHg()
     {
-      _controller.Marker2Mode = MarkerModeType.LEVEL;
-      _controller.Marker2Event = MarkerEventType.TRIGGER_1;
-      _controller.Marker2Offset = 112;
-      _controller.Marker2Polarity = PolarityType.NEG;
+      Action setMarker2 = () =>
+      {
+        _controller.Marker2Mode = MarkerModeType.LEVEL;
+        _controller.Marker2Event = MarkerEventType.TRIGGER_1;
+        _controller.Marker2Offset = 112;
+        _controller.Marker2Polarity = PolarityType.NEG;
+      };
+      setMarker2();
 
       MarkerModel m = (MarkerModel)_controller.ControllerModel;
       Assert.Equal(new object[] { MarkerModeType.LEVEL, MarkerEventType.TRIGGER_1, (UInt32)112, PolarityType.NEG },
@@ -58,13 +63,10 @@ namespace Agilent.BasebandStudio.N5103.Tests
       Assert.Equal(new object[] { MarkerModeType.PULSE, MarkerModeType.LEVEL, MarkerEventType.DL_PACKET, MarkerEventType.TRIGGER_1,
                                   (UInt32)0, (UInt32)112, PolarityType.POS, PolarityType.NEG }, Registers(_hg));
 
-      HgSimulated poked = new HgSimulated(false);
-      _controller.SetHardwareSystem(poked);
-      _controller.Marker2Mode = MarkerModeType.LEVEL;
-      _controller.Marker2Event = MarkerEventType.TRIGGER_1;
-      _controller.Marker2Offset = 112;
-      _controller.Marker2Polarity = PolarityType.NEG;
-      Assert.Equal(Registers(new HgSimulated(false)), Registers(poked));
+      HgSimulated fresh = new HgSimulated(false);
+      _controller.SetHardwareSystem(fresh);
+      setMarker2();
+      Assert.Equal(Registers(new HgSimulated(false)), Registers(fresh));
     }
 
     [Fact]
