@@ -1,5 +1,3 @@
-using Agilent.BasebandStudio.N5103;
-
 namespace Agilent.BasebandStudio.N5103
 {
     internal class AppVersion
