@@ -159,12 +159,12 @@ namespace Agilent.BasebandStudio.N5103.Marker
           }
 
           // check the range before setting the delay value
-          UInt32 maxYOffset = GetMaxLimitOffset(0);
+          UInt32 maxOffset = GetMaxLimitOffset(0);
           // Both bounds are inclusive; with MIN_DELAY at zero the lower test never fails for an
           // unsigned value.
-          if (value < MIN_DELAY || value > maxYOffset)
+          if (value < MIN_DELAY || value > maxOffset)
           {
-            throw new System.ArgumentOutOfRangeException("value", "Marker offset must be in the range of [" + MIN_DELAY + "," + maxYOffset + "]");
+            throw new System.ArgumentOutOfRangeException("value", "Marker offset must be in the range of [" + MIN_DELAY + "," + maxOffset + "]");
           }
           _m.Marker1Offset = value;
           SendMarker1Offset();
@@ -291,10 +291,10 @@ namespace Agilent.BasebandStudio.N5103.Marker
             throw new ApplicationException("Cannot change the marker delay value during a uplink capture or a C&M receive");
           }
           // check the range before setting the delay value
-          UInt32 maxYOffset = GetMaxLimitOffset(1);
-          if (value < MIN_DELAY || value > maxYOffset)
+          UInt32 maxOffset = GetMaxLimitOffset(1);
+          if (value < MIN_DELAY || value > maxOffset)
           {
-            throw new System.ArgumentOutOfRangeException("value", "Marker offset must be in the range of [" + MIN_DELAY + "," + maxYOffset + "]");
+            throw new System.ArgumentOutOfRangeException("value", "Marker offset must be in the range of [" + MIN_DELAY + "," + maxOffset + "]");
           }
           _m.Marker2Offset = value;
           SendMarker2Offset();
@@ -344,21 +344,21 @@ namespace Agilent.BasebandStudio.N5103.Marker
     {
       // Marker index 0 reads Marker1Event and 1 reads Marker2Event; any other index keeps
       // Marker1Event for the type but still indexes the table by that number.
-      int previousType = (int)Marker1Event;
+      int eventColumn = (int)Marker1Event;
       if (whichMarker == 1)
       {
-        previousType = (int)Marker2Event;
+        eventColumn = (int)Marker2Event;
       }
       // event types above TRIGGER_2 are shifted down by one in the lookup table
-      if (previousType > (int)MarkerEventType.TRIGGER_2)
+      if (eventColumn > (int)MarkerEventType.TRIGGER_2)
       {
         // Example: if TRIGGER_2 is 5, an event of 6 reads column 5; TRIGGER_2 itself and
         // everything below keep their own index.
-        previousType--;
+        eventColumn--;
       }
       // Indexed by link SFP, link rate, marker, limit kind and adjusted event type, so a link or
       // rate change alters the limit without any marker setting changing.
-      UInt32 maxY = _markerOffsetLookup[(int)_hgController.LinkSfp][(int)_hgController.LinkRate][whichMarker][(int)Limits.Max][previousType];
+      UInt32 maxY = _markerOffsetLookup[(int)_hgController.LinkSfp][(int)_hgController.LinkRate][whichMarker][(int)Limits.Max][eventColumn];
       return maxY;
     }
 
@@ -370,17 +370,17 @@ namespace Agilent.BasebandStudio.N5103.Marker
     {
       // Same event-to-column mapping as GetMaxLimitOffset, so both values are read from the same
       // column of the table.
-      int previousType = (int)Marker1Event;
+      int eventColumn = (int)Marker1Event;
       if (whichMarker == 1)
       {
-        previousType = (int)Marker2Event;
+        eventColumn = (int)Marker2Event;
       }
       // event types above TRIGGER_2 are shifted down by one in the lookup table
-      if (previousType > (int)MarkerEventType.TRIGGER_2)
+      if (eventColumn > (int)MarkerEventType.TRIGGER_2)
       {
-        previousType--;
+        eventColumn--;
       }
-      UInt32 offsetUncertainty = _markerOffsetLookup[(int)_hgController.LinkSfp][(int)_hgController.LinkRate][whichMarker][(int)Limits.Offset][previousType];
+      UInt32 offsetUncertainty = _markerOffsetLookup[(int)_hgController.LinkSfp][(int)_hgController.LinkRate][whichMarker][(int)Limits.Offset][eventColumn];
       return offsetUncertainty;
     }
 
