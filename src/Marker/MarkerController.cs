@@ -358,8 +358,7 @@ namespace Agilent.BasebandStudio.N5103.Marker
       }
       // Indexed by link SFP, link rate, marker, limit kind and adjusted event type, so a link or
       // rate change alters the limit without any marker setting changing.
-      UInt32 maxY = _markerOffsetLookup[(int)_hgController.LinkSfp][(int)_hgController.LinkRate][whichMarker][(int)Limits.Max][eventColumn];
-      return maxY;
+      return _markerOffsetLookup[(int)_hgController.LinkSfp][(int)_hgController.LinkRate][whichMarker][(int)Limits.Max][eventColumn];
     }
 
     /// <summary>
@@ -380,8 +379,7 @@ namespace Agilent.BasebandStudio.N5103.Marker
       {
         eventColumn--;
       }
-      UInt32 offsetUncertainty = _markerOffsetLookup[(int)_hgController.LinkSfp][(int)_hgController.LinkRate][whichMarker][(int)Limits.Offset][eventColumn];
-      return offsetUncertainty;
+      return _markerOffsetLookup[(int)_hgController.LinkSfp][(int)_hgController.LinkRate][whichMarker][(int)Limits.Offset][eventColumn];
     }
 
     public const UInt32 MIN_DELAY = 0;
